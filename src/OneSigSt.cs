@@ -1,11 +1,11 @@
 /*
  * Loads several counters from PlayerPrefs in Awake. In Start, it sends the "LibeTraga" count to
  * OneSignal as the "SpecialSkinBought" tag. Start runs after Awake, so the value has already been
- * read.
+ * read. SendCosas sends each of those counters as a tag, as it stands in PlayerPrefs when called.
  */
 using UnityEngine;
 
-public class Unity : MonoBehaviour
+public class OneSigSt : MonoBehaviour
 {
     int puntos, gemas, partidas, ads, regalados,cuantospj,packs;
 
@@ -22,6 +22,14 @@ public class Unity : MonoBehaviour
     void Start()
     {
 		OneSignal.SendTag ("SpecialSkinBought", cuantospj.ToString ());
+    }
+
+    public void SendCosas()
+    {
+        foreach (string clave in new string[] { "Ads", "Monos", "Piedras", "Partidas", "Regalados", "LibeTraga", "Pack" })
+        {
+            OneSignal.SendTag(clave, PlayerPrefs.GetInt(clave).ToString());
+        }
     }
 
 }
