@@ -195,7 +195,7 @@ public static class Program
         Component c = Find(w[1], true);
         if (c == null) return;
         Collider otro = new GameObject("contact") { tag = w[2], asset = true }.AddComponent<Collider>();
-        foreach (Behaviour b in c.gameObject.GetComponents().OfType<Behaviour>().Where(b => b.enabled))
+        foreach (Behaviour b in c.gameObject.GetComponents().OfType<Behaviour>())
             Engine.Send(b, "OnTriggerEnter", otro);
         Engine.Frame();
     }
