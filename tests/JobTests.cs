@@ -13,14 +13,11 @@ public class JobTests
 {
     string salida;
 
-    public JobTests() : this(null) { }
-
-    JobTests(Action antes)
+    public JobTests()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.GetTempFileName());
         GestorCosas.contadorAds = 5;
         if (GameManager.Instance.Authenticated) GameManager.Instance.SignOut();
-        antes?.Invoke();
         salida = Run(Program.Start);
     }
 
@@ -191,5 +188,160 @@ public class JobTests
         Assert.Contains("ACHIEVEMENT_ID_7", o);
         Assert.DoesNotContain("ACHIEVEMENT_ID_8", o);
         Assert.Equal(12, PlayerPrefs.Saved.Count);
+    }
+
+    static SWP_SlotMachine Reels(string spin = "wait 4", params int[] positions)
+    {
+        Run("click GestorCosas SlotsWin", "click TragaNoPj UpdaGema 10000", "click TragaNoPj Rueda", spin);
+        SWP_SlotMachine sm = Find<SWP_SlotMachine>();
+        for (int i = 0; i < positions.Length; i++) sm.AllReels[i].Position = positions[i];
+        return sm;
+    }
+
+    [Fact]
+    public void Slots_MiddleMatchUnlocksTheCharacter()
+    {
+        SWP_SlotMachine sm = Reels();
+        Assert.Equal(9980, Pref("Piedras"));
+        Assert.Equal(Color.yellow, Find<TragaNoPj>().Avances[0].color);
+        while (sm.AllReels[1].GetMiddleReelItemValue() != sm.AllReels[0].GetMiddleReelItemValue()) Run("click TragaNoPj Rul2Up");
+        while (sm.AllReels[2].GetMiddleReelItemValue() != sm.AllReels[0].GetMiddleReelItemValue()) Run("click TragaNoPj Rul3Down");
+        string nombre = sm.AllReels[0].GetMiddleReelItemName();
+        Assert.Equal(1, Pref(nombre));
+        Assert.Equal(1, Pref("LibeTraga"));
+        Assert.Equal("New character unlocked!", Find<TragaNoPj>().TxAviso.text);
+        Assert.Equal(nombre, Find<TragaNoPj>().TxCoste.text);
+        Assert.Equal(1, Live("WinPArti"));
+        Run("click TragaNoPj Salir");
+        Assert.False(Gc.MenuSlot.activeSelf);
+    }
+
+    [Fact]
+    public void Slots_NudgePricesDoubleUpTo320AndAreRefusedBeforeStopAfterWinOrWithoutGems()
+    {
+        Run("click GestorCosas SlotsWin", "click TragaNoPj UpdaGema 10000", "click TragaNoPj Rueda", "click TragaNoPj Rul1Up");
+        Assert.Equal(9980, Pref("Piedras"));
+        Reels("wait 4", 0, 5, 9);
+        int antes = 9980;
+        foreach (int precio in new[] { 20, 40, 80, 160, 320, 320 })
+        {
+            Run("click TragaNoPj Rul1Up");
+            Assert.Equal(antes -= precio, Pref("Piedras"));
+        }
+        Reels("wait 4", 0, 1, 1);
+        Run("click TragaNoPj Rul1Up", "click TragaNoPj Rul2Up");
+        Assert.Equal(9960, Pref("Piedras"));
+        Reels("wait 4", 0, 5, 9);
+        Run("click TragaNoPj UpdaGema 0", "click TragaNoPj Rul1Up");
+        Assert.Equal(0, Pref("Piedras"));
+    }
+
+    [Fact]
+    public void Slots_SpinUnder20GemsAndTheTopUpCap()
+    {
+        Run("click GestorCosas SlotsWin", "click TragaNoPj UpdaGema 5", "click TragaNoPj Rueda");
+        Assert.Equal("0", Find<TragaNoPj>().TxGemas.text);
+        Assert.True(Find<SWP_SlotMachine>().Spinning);
+        Run("click TragaNoPj UpdaGema 1500", "click TragaNoPj dameMoneda");
+        Assert.Equal(2500, Pref("Piedras"));
+        Run("click TragaNoPj dameMoneda");
+        Assert.Equal(2500, Pref("Piedras"));
+        Assert.Equal("...", Find<TragaNoPj>().TxAviso.text);
+    }
+
+    [Fact]
+    public void PowerUps_OnContact()
+    {
+        Run("wait 1.5", "click GestorCosas NoUpdate", "touch ArmaUp GUN1", "touch ArmaUp GUN2", "touch ArmaUp GUN3", "touch ArmaUp GUN4");
+        ControlHero ch = Find<ControlHero>();
+        Assert.Equal(0.29f, ch.fireRate, 3);
+        Assert.Equal(0.47f, ch.seconRate, 3);
+        Assert.Equal(3, ch.TipoDispa1 + ch.TipoDispa2 + ch.TipoDispa3);
+        Run("wait 0.6");
+        Assert.True(Live("Bala2") >= 3);
+        int drones = GestorCosas.powerup;
+        Run("touch ArmaUp DroneAma", "touch ArmaUp DroneNara", "touch ArmaUp Shield");
+        Assert.Equal(drones + 2, GestorCosas.powerup);
+        Assert.Equal(1, Live("DroneAma") + Live("DroneNara") - 1);
+        Assert.True(ch.Escudo.activeSelf);
+        Assert.True(Live("PartisChulis") > 0);
+    }
+
+    [Fact]
+    public void PowerUps_RatesStopAtTheirFloors()
+    {
+        Run(Enumerable.Repeat("touch ArmaUp GUN1", 30).Concat(Enumerable.Repeat("touch ArmaUp GUN3", 40)).ToArray());
+        Assert.InRange(Find<ControlHero>().fireRate, 0.08f, 0.09f);
+        Assert.InRange(Find<ControlHero>().seconRate, 0.19f, 0.2f);
+    }
+
+    [Fact]
+    public void Gems_CounterAddsToTheSavedBalanceAndPickupsFly()
+    {
+        PlayerPrefs.SetInt("Piedras", 5);
+        Run("click GestorCosas aMain", "touch AnimaCosas Gema");
+        Assert.Equal(6, MasterCore.misDiam);
+        Assert.Equal(6, Pref("Piedras"));
+        GameObject gema = PoolManager.Spawn("Gema", new Vector3(0, 0, 10));
+        Run("wait 1");
+        Assert.Equal(GestorCosas.miBoss.position, gema.transform.position);
+        Run("touch ToPlayer Player", "wait 1");
+        Assert.False(gema.activeSelf);
+        Assert.Equal(1, Live("PartisFin"));
+    }
+
+    [Fact]
+    public void Reward_GivesGemsAndCountsIt()
+    {
+        Die();
+        Run("click MandaRegal Activaremio");
+        Assert.Equal(10, Pref("Piedras"));
+        Assert.Equal(10, MasterCore.misDiam);
+        Assert.Equal(1, Pref("Regalados"));
+        Assert.False(Gc.elRegal.activeSelf);
+    }
+
+    [Fact]
+    public void Flight_ApproachesTheDecoMovesItAheadAndStopsOnPause()
+    {
+        Run("wait 1.5", "click GestorCosas NoUpdate", "wait 3");
+        Transform cam = Find<MoveDeco>().transform;
+        Assert.True(Find<CreaBack>().transform.position.z >= 200);
+        Assert.True(cam.position.z > 78);
+        Run("key Escape");
+        Vector3 quieta = cam.position;
+        Run("wait 1");
+        Assert.Equal(quieta, cam.position);
+    }
+
+    [Fact]
+    public void Effects_RunOnTheirObjects()
+    {
+        Run("wait 0.24");
+        Assert.InRange(Gc.Manita.transform.localScale.x, 1.1f, 1.2f);
+        Run("wait 1.5", "click GestorCosas NoUpdate", "touch ArmaUp Shield");
+        Renderer escudo = Find<ControlHero>().Escudo.GetComponent<Renderer>();
+        bool visto = escudo.enabled;
+        Run("wait 0.2");
+        Assert.NotEqual(visto, escudo.enabled);
+        Run("touch ControlHero Enemy", "wait 0.6", "click ZmbaCam Shake 1 1", "wait 0.5");
+        Assert.Equal(Vector3.zero, Engine.objects.First(o => o.name == "Explosion" && !o.asset).transform.localScale);
+        Assert.NotEqual(Vector3.zero, Find<ZmbaCam>().transform.localPosition);
+        GameObject cubo = PoolManager.Spawn("Cubo", Vector3.zero), roca = PoolManager.Spawn("Roca", Vector3.zero), dron = PoolManager.Spawn("DroneAma", Vector3.zero);
+        Assert.Equal(60, cubo.transform.position.z);
+        Quaternion giro = dron.transform.rotation;
+        Run("wait 1");
+        Assert.InRange(roca.GetComponent<Rigidbody>().angularVelocity.magnitude, 0.0001f, 5);
+        Assert.NotEqual(giro, dron.transform.rotation);
+        Run("wait 7");
+        Assert.False(cubo.activeSelf);
+    }
+
+    [Fact]
+    public void Start_SendsTheUnlockedCountAsSpecialSkinBought()
+    {
+        Assert.Contains("SpecialSkinBought = 0", salida);
+        PlayerPrefs.SetInt("LibeTraga", 3);
+        Assert.Contains("SpecialSkinBought = 3", Run("click GestorCosas aMain"));
     }
 }
