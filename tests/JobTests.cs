@@ -66,6 +66,7 @@ public class JobTests
         Run("wait 2.5");
         Assert.Equal(2, MasterCore.misPtos);
         Assert.True(Live("Bala") > 0);
+        Assert.True(Gc.TiraLocos.Locos.Sum(Live) > 0);
     }
 
     [Fact]
@@ -262,7 +263,7 @@ public class JobTests
         int drones = GestorCosas.powerup;
         Run("touch ArmaUp DroneAma", "touch ArmaUp DroneNara", "touch ArmaUp Shield");
         Assert.Equal(drones + 2, GestorCosas.powerup);
-        Assert.Equal(1, Live("DroneAma") + Live("DroneNara") - 1);
+        Assert.Equal(2, Live("DroneAma") + Live("DroneNara"));
         Assert.True(ch.Escudo.activeSelf);
         Assert.True(Live("PartisChulis") > 0);
     }
@@ -288,6 +289,8 @@ public class JobTests
         Run("touch ToPlayer Player", "wait 1");
         Assert.False(gema.activeSelf);
         Assert.Equal(1, Live("PartisFin"));
+        Assert.Same(gema, PoolManager.Spawn("Gema", Vector3.zero));
+        Assert.True(gema.activeSelf);
     }
 
     [Fact]
@@ -321,9 +324,9 @@ public class JobTests
         Assert.InRange(Gc.Manita.transform.localScale.x, 1.1f, 1.2f);
         Run("wait 1.5", "click GestorCosas NoUpdate", "touch ArmaUp Shield");
         Renderer escudo = Find<ControlHero>().Escudo.GetComponent<Renderer>();
-        bool visto = escudo.enabled;
-        Run("wait 0.2");
-        Assert.NotEqual(visto, escudo.enabled);
+        bool[] vistos = Enumerable.Range(0, 15).Select(_ => { Run("wait 0.02"); return escudo.enabled; }).ToArray();
+        Assert.Contains(true, vistos);
+        Assert.Contains(false, vistos);
         Run("touch ControlHero Enemy", "wait 0.6", "click ZmbaCam Shake 1 1", "wait 0.5");
         Assert.Equal(Vector3.zero, Engine.objects.First(o => o.name == "Explosion" && !o.asset).transform.localScale);
         Assert.NotEqual(Vector3.zero, Find<ZmbaCam>().transform.localPosition);
