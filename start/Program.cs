@@ -57,7 +57,8 @@ public static class Program
         droneNara.AddComponent<SoloRotar>().x = 90;
         RandomRotator rr = roca.AddComponent<RandomRotator>();
         rr.tumble = 5; rr.miBody = roca.AddComponent<Rigidbody>();
-        Prefab("Explosion").AddComponent<Xplo1>();
+        GameObject explosion = Prefab("Explosion");
+        explosion.AddComponent<Xplo1>();
         GameObject gema = Prefab("Gema", "Gema");
         ToPlayer tp = gema.AddComponent<ToPlayer>();
         tp.speed = 20; tp.speedTo = 30; tp.speedRota = 180; tp.PartisFin = "PartisFin"; tp.finaltarget = contador.transform;
@@ -67,7 +68,7 @@ public static class Program
         string[] tags = { "Enemy", "Enemy", "GUN1", "GUN2", "GUN3", "GUN4", "DroneAma", "DroneNara", "Shield", "Gema" };
         GameObject[] prefabs = locos.Select((n, i) => n == "Roca" ? roca : n == "Gema" ? gema : Mover(n, tags[i], n == "Cubo" ? entrada : null, salida))
             .Concat(new[] { Mover("Bala", "Bala", null, lejos), Mover("Bala2", "Bala", null, lejos), droneAma, droneNara })
-            .Concat(new[] { "PartisChulis", "PartisFin", "WinPArti", "Explosion" }.Select(n => Engine.objects.FirstOrDefault(o => o.name == n) ?? Prefab(n))).ToArray();
+            .Concat(new[] { Prefab("PartisChulis"), Prefab("PartisFin"), Prefab("WinPArti"), explosion }).ToArray();
         Add<PoolManager>("Pool").prefabs = prefabs;
         Invocando inv = Add<Invocando>("Invocando");
         inv.Locos = locos; inv.sitio = entrada;
