@@ -18,7 +18,7 @@ public class Blink : MonoBehaviour
     {
         while (duration > 0f)
         {
-            duration -= Time.deltaTime;
+            duration -= blinkTime;
 
             miRender.enabled = !miRender.enabled;
             yield return new WaitForSeconds(blinkTime);

@@ -63,7 +63,7 @@ public class GestorDatos : MonoBehaviour {
             GameManager.Instance.Authenticate();
         }
 
-        // If sign-in hasn't finished by this check, the flag is set to 1, so later launches skip
+        // If no sign-in is running or done, the flag is set to 1, so later launches skip
         // automatic sign-in until the achievements or leaderboard button sets it back to 0.
         if(GameManager.Instance.Authenticated)
         {
@@ -73,8 +73,11 @@ public class GestorDatos : MonoBehaviour {
 
         else
         {
-            userCancelled = 1;
-            PlayerPrefs.SetInt("Conectado", 1);
+            if (!GameManager.Instance.Authenticating)
+            {
+                userCancelled = 1;
+                PlayerPrefs.SetInt("Conectado", 1);
+            }
             logintx.text = "LogIn";
         }
 

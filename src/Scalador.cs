@@ -20,7 +20,7 @@ public class Scalador : MonoBehaviour
     }
     void OnDisable()
     {
-        StopCoroutine(DoScaleThing());
+        StopAllCoroutines();
     }
     public IEnumerator DoScaleThing()
     {

@@ -31,8 +31,7 @@ public class TragaNoPj : MonoBehaviour
 
 		empezado = false;
 		ganado = false;
-		// These handlers are removed again in OnDisable, so enabling this component more than once
-		// does not stack subscriptions.
+		// These handlers are removed again in OnDestroy, so hiding and showing the panel keeps them.
 		GetComponent<SWP_SlotMachine>().OnReelStart += OnReelStart;
 		GetComponent<SWP_SlotMachine>().OnReelsFinished += OnReelsFinished;
 		GetComponent<SWP_SlotMachine>().OnMiddleMatch += OnMiddleMatch;
@@ -65,6 +64,7 @@ public class TragaNoPj : MonoBehaviour
 		if (Gemas < 2000) {
 			Gemas += 1000;
 			PlayerPrefs.SetInt ("Piedras", Gemas);
+			UpdateCoin();
 		}else{
 			TxAviso.text = "...";
 			TxCoste.text = string.Empty;
@@ -75,13 +75,13 @@ public class TragaNoPj : MonoBehaviour
 		ganado = false;
 		empezado = true;
 		// Any positive balance allows a spin, even one below 20. For example, 5 gems drops to -15,
-		// and the check below brings the in-memory value to 0.
+		// and 0 is saved and kept.
 		if (Gemas>0) {
             costeini = 20;
             Gemas -=20;
 			parado=false;
 			GetComponent<SWP_SlotMachine>().StartStopReels();
-			PlayerPrefs.SetInt ("Piedras", Gemas);
+			PlayerPrefs.SetInt ("Piedras", Gemas < 0 ? 0 : Gemas);
 		}
 		if (Gemas < 0) {
 			Gemas = 0;
@@ -107,7 +107,7 @@ public class TragaNoPj : MonoBehaviour
 	/// replaces the label with the doubled price.
 	/// </summary>
 	private void MuesCoste(){
-        Gemas -= costeini;
+        Gemas = Gemas > costeini ? Gemas - costeini : 0;
 
 		TxAviso.text = Language.Get("COSTE");
 		TxCoste.text = costeini+" Gem";
@@ -209,7 +209,7 @@ public class TragaNoPj : MonoBehaviour
 		
 	}
 	
-	void OnDisable()
+	void OnDestroy()
 	{
 		// Mirrors the subscriptions made in Start.
 		GetComponent<SWP_SlotMachine>().OnReelStart -= OnReelStart;

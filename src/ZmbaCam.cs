@@ -83,7 +83,7 @@ public class ZmbaCam : MonoBehaviour
 				thisTransform.localPosition = Vector3.Lerp(thisTransform.localPosition,shakeTo,Time.deltaTime * shakeLerp);
 				
 			}
-		} else if (thisTransform.position != originalPosition){
+		} else if (thisTransform.localPosition != originalPosition){
 			thisTransform.localPosition = Vector3.Lerp(thisTransform.localPosition,originalPosition,Time.deltaTime);
 		}
 		

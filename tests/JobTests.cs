@@ -161,7 +161,7 @@ public class JobTests
     public void SignIn_ButtonWhileSigningInSignedInAndSignedOut()
     {
         Assert.True(GameManager.Instance.Authenticating);
-        Assert.Equal(1, Pref("Conectado"));
+        Assert.Equal(0, Pref("Conectado"));
         Text login = Find<GestorDatos>().logintx;
         Run("click GestorDatos OnSignIn");
         Assert.Equal("LogIn", login.text);
@@ -188,7 +188,7 @@ public class JobTests
             Assert.Equal(1, Pref(k));
         Assert.Contains("ACHIEVEMENT_ID_7", o);
         Assert.DoesNotContain("ACHIEVEMENT_ID_8", o);
-        Assert.Equal(12, PlayerPrefs.Saved.Count);
+        Assert.Equal(11, PlayerPrefs.Saved.Count);
     }
 
     static SWP_SlotMachine Reels(string spin = "wait 4", params int[] positions)
@@ -202,6 +202,7 @@ public class JobTests
     [Fact]
     public void Slots_MiddleMatchUnlocksTheCharacter()
     {
+        Run("click GestorCosas SlotsWin", "click GestorCosas ComprasWP");
         SWP_SlotMachine sm = Reels();
         Assert.Equal(9980, Pref("Piedras"));
         Assert.Equal(Color.yellow, Find<TragaNoPj>().Avances[0].color);
@@ -324,9 +325,12 @@ public class JobTests
         Assert.InRange(Gc.Manita.transform.localScale.x, 1.1f, 1.2f);
         Run("wait 1.5", "click GestorCosas NoUpdate", "touch ArmaUp Shield");
         Renderer escudo = Find<ControlHero>().Escudo.GetComponent<Renderer>();
-        bool[] vistos = Enumerable.Range(0, 15).Select(_ => { Run("wait 0.02"); return escudo.enabled; }).ToArray();
+        Func<bool[]> mira = () => Enumerable.Range(0, 15).Select(_ => { Run("wait 0.02"); return escudo.enabled; }).ToArray();
+        bool[] vistos = mira();
         Assert.Contains(true, vistos);
         Assert.Contains(false, vistos);
+        Run("wait 3");
+        Assert.DoesNotContain(false, mira());
         Run("touch ControlHero Enemy", "wait 0.6", "click ZmbaCam Shake 1 1", "wait 0.5");
         Assert.Equal(Vector3.zero, Engine.objects.First(o => o.name == "Explosion" && !o.asset).transform.localScale);
         Assert.NotEqual(Vector3.zero, Find<ZmbaCam>().transform.localPosition);
