@@ -74,14 +74,13 @@ public class TragaNoPj : MonoBehaviour
 	public void Rueda(){
 		ganado = false;
 		empezado = true;
-		// Any positive balance allows a spin, even one below 20. For example, 5 gems drops to -15,
-		// and 0 is saved and kept.
+		// Any positive balance allows a spin, even one below 20. For example, 5 gems drops to 0.
 		if (Gemas>0) {
             costeini = 20;
-            Gemas -=20;
+            Gemas = Gemas > 20 ? Gemas - 20 : 0;
 			parado=false;
 			GetComponent<SWP_SlotMachine>().StartStopReels();
-			PlayerPrefs.SetInt ("Piedras", Gemas < 0 ? 0 : Gemas);
+			PlayerPrefs.SetInt ("Piedras", Gemas);
 		}
 		if (Gemas < 0) {
 			Gemas = 0;
