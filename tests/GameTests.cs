@@ -1,4 +1,4 @@
-// The jobs of the game, run through the "Play" scene as the start builds it, each test on its own
+// What the game does, run through the "Play" scene as the start builds it, each test on its own
 // PlayerPrefs file and one at a time, since the game keeps static state.
 using System;
 using System.IO;
@@ -9,11 +9,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     string salida;
 
-    public JobTests()
+    public GameTests()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.GetTempFileName());
         GestorCosas.contadorAds = 5;
